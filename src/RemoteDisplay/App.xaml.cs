@@ -1,0 +1,17 @@
+namespace RemoteDisplay
+{
+    using System.Windows;
+
+    /// <summary>
+    /// Interaction logic for App.xaml.
+    /// </summary>
+    public class App : Application
+    {
+        /// <summary>
+        /// Startup is driven by StartupUri in App.xaml.
+        /// </summary>
+        public App()
+        {
+        }
+    }
+}
