@@ -73,8 +73,8 @@ namespace DrareRa.RemoteDisplay
             // repeated by the second, so either one alone fixes the configuration.
             this.display.ConfigureStageDisplay(this, new StageConfigArgs(StageConfig.DuplicatePresentationDisplay) { Type = DisplayType.Remote });
             // ResetDisplay reads ActualWidth and ActualHeight, which are still zero while the
-            // constructor runs, so the first presentation size sent is 0 by 0.
-            this.ResetDisplay();
+            // constructor runs, so it first runs once the window has loaded.
+            this.Loaded += (sender, e) => this.ResetDisplay();
 
             this.isFullScreen = false;
 
@@ -426,6 +426,7 @@ namespace DrareRa.RemoteDisplay
 
         private void menu_about_Click(object sender, RoutedEventArgs e)
         {
+            MessageBox.Show(this, this.Title + " " + Assembly.GetExecutingAssembly().GetName().Version, "About");
         }
 
         /// <summary>

@@ -1,11 +1,11 @@
-namespace RemoteDisplay
+namespace DrareRa.RemoteDisplay
 {
     using System.Windows;
 
     /// <summary>
     /// Interaction logic for App.xaml.
     /// </summary>
-    public class App : Application
+    public partial class App : Application
     {
         /// <summary>
         /// Startup is driven by StartupUri in App.xaml.

@@ -1,0 +1,10 @@
+namespace DrareRa.DataStructures
+{
+    /// <summary>
+    /// What a stage display shows.
+    /// </summary>
+    public enum DisplayState
+    {
+        Lyrics,
+    }
+}

@@ -1,0 +1,10 @@
+namespace DrareRa.DataStructures
+{
+    /// <summary>
+    /// The kind of display.
+    /// </summary>
+    public enum DisplayType
+    {
+        Remote,
+    }
+}

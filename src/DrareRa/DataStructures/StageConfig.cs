@@ -1,0 +1,10 @@
+namespace DrareRa.DataStructures
+{
+    /// <summary>
+    /// How a stage display is configured.
+    /// </summary>
+    public enum StageConfig
+    {
+        DuplicatePresentationDisplay,
+    }
+}

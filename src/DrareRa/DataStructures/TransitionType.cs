@@ -1,0 +1,10 @@
+namespace DrareRa.DataStructures
+{
+    /// <summary>
+    /// How an element leaves the display.
+    /// </summary>
+    public enum TransitionType
+    {
+        Slide,
+    }
+}
