@@ -78,5 +78,17 @@ namespace DrareRa.Tests
             Assert.Equal(15001, reader.ReadInt32());
             Assert.Equal(new[] { 640d, 480d }, new[] { reader.ReadDouble(), reader.ReadDouble() });
         }
+
+        [Fact]
+        public void IpAddressIsAnIPv4AddressOfThisComputer()
+        {
+            byte[] address = ConnectionInformation.IpAddress;
+            Assert.Equal(4, address.Length);
+
+            // Only an address of this computer can be bound.
+            TcpListener listener = new TcpListener(new IPAddress(address), 0);
+            listener.Start();
+            listener.Stop();
+        }
     }
 }
