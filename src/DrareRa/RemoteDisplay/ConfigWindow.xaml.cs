@@ -38,10 +38,13 @@ namespace DrareRa.RemoteDisplay
 
         private void btn_save_Click(object sender, RoutedEventArgs e)
         {
-            // int.Parse throws on empty or non-numeric text, and the dialog stays open; the port
-            // range is not checked here.
-            this.Settings.CommPort = int.Parse(this.txtBx_serverPort.Text);
-            this.Close();
+            // Empty or non-numeric text keeps the dialog open; the port range is not checked here.
+            int port;
+            if (int.TryParse(this.txtBx_serverPort.Text, out port))
+            {
+                this.Settings.CommPort = port;
+                this.Close();
+            }
         }
     }
 }

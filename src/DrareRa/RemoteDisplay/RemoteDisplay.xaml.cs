@@ -353,8 +353,8 @@ namespace DrareRa.RemoteDisplay
         {
             if (this.isFullScreen)
             {
-                // Style is restored before state, the reverse of EnterFullScreen, so the borders
-                // come back before the window leaves the maximized state.
+                // Style is restored before state, so the borders come back before the window
+                // leaves the maximized state.
                 this.WindowStyle = this.fullScreen_tempStyle;
                 this.WindowState = this.fullScreen_tempState;
 
@@ -365,7 +365,7 @@ namespace DrareRa.RemoteDisplay
         }
 
         /// <summary>
-        /// EnterFullScreen Enters the full screen mode maximizes the window and sets the style to none to take up the entire screen.
+        /// EnterFullScreen Enters the full screen mode sets the style to none and maximizes the window to take up the entire screen.
         /// </summary>
         private void EnterFullScreen()
         {
@@ -377,10 +377,10 @@ namespace DrareRa.RemoteDisplay
                 this.fullScreen_tempState = this.WindowState;
                 this.fullScreen_tempStyle = this.WindowStyle;
 
-                // State is set before style so the window maximizes first and then drops its
-                // chrome to cover the whole screen.
-                this.WindowState = System.Windows.WindowState.Maximized;
+                // Style is set before state so the window drops its chrome first and then
+                // maximizes over the whole screen, taskbar included.
                 this.WindowStyle = WindowStyle.None;
+                this.WindowState = System.Windows.WindowState.Maximized;
 
                 this.MenuBar.Visibility = System.Windows.Visibility.Collapsed;
             }
